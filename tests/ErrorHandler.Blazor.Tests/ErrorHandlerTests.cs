@@ -6,6 +6,8 @@ using ErrorHandler.Blazor.Extents;
 using ErrorHandler.Blazor.Modals;
 using Ishtar.Modals;
 using Ishtar.Modals.Abstractions.Interfaces;
+using Ishtar.Modals.Abstractions.Results;
+using Microsoft.AspNetCore.Components;
 using Microsoft.Extensions.DependencyInjection;
 using Xunit;
 
@@ -42,6 +44,27 @@ public class ErrorHandlerTests : BunitContext
 
         container.Find("button").Click();
         Assert.True(await result.WaitAsync(TimeSpan.FromSeconds(5)));
+    }
+
+    [Fact]
+    public async Task Both_modals_reset_after_a_result_are_awaited_again_until_closed_or_cancelled()
+    {
+        await AssertAwaitedAgainAfterReset(Render<ErrorModal>(p => p.Add(c => c.Context, new ErrorModalData { ErrorData = new ErrorData() }).Add(c => c.IsShown, true)), m => m.Result);
+        await AssertAwaitedAgainAfterReset(Render<CustomErrorModal>(p => p.Add(c => c.Context, new CustomErrorModalData { CustomErrorData = new CustomErrorData() }).Add(c => c.IsShown, true)), m => m.Result);
+    }
+
+    private static async Task AssertAwaitedAgainAfterReset<TModal>(IRenderedComponent<TModal> modal, Func<TModal, bool> result)
+        where TModal : IComponent, IResultModal<bool>
+    {
+        for (var round = 0; round < 2; round++)
+        {
+            var awaited = modal.Instance.AwaitResult();
+            modal.Find("button").Click();
+            Assert.True(await awaited.WaitAsync(TimeSpan.FromSeconds(5)));
+            await modal.Instance.ResetResult();
+            Assert.False(result(modal.Instance));
+        }
+        Assert.False(await modal.Instance.AwaitResult(new CancellationToken(true)).WaitAsync(TimeSpan.FromSeconds(5)));
     }
 
     [Fact]

@@ -93,7 +93,8 @@ public class CustomErrorModal : AbstractResultBaseModal<bool, CustomErrorModalDa
                         throw new TaskCanceledException();
                     });
                 }
-                await Task.Delay(TimeSpan.FromMinutes(15), this._resultCancelation.Token);
+                using var linked = CancellationTokenSource.CreateLinkedTokenSource(this._resultCancelation.Token, cancellationToken ?? CancellationToken.None);
+                await Task.Delay(TimeSpan.FromMinutes(15), linked.Token);
             }
             catch (TaskCanceledException)
             {
@@ -108,6 +109,8 @@ public class CustomErrorModal : AbstractResultBaseModal<bool, CustomErrorModalDa
     public override async Task ResetResult()
     {
         this.ResultAvailable = false;
+        this.Result = false;
+        this._resultCancelation = new CancellationTokenSource();
     }
     #endregion
 }

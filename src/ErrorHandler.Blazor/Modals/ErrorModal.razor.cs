@@ -94,7 +94,8 @@ namespace ErrorHandler.Blazor.Modals
                         throw new TaskCanceledException();
                     }) : null;
 
-                    await Task.Delay(TimeSpan.FromMinutes(15), _resultCancelation.Token);
+                    using var linked = CancellationTokenSource.CreateLinkedTokenSource(_resultCancelation.Token, cancellationToken ?? CancellationToken.None);
+                    await Task.Delay(TimeSpan.FromMinutes(15), linked.Token);
 
                 }
                 catch (TaskCanceledException)
@@ -109,6 +110,8 @@ namespace ErrorHandler.Blazor.Modals
         public override async Task ResetResult()
         {
             ResultAvailable = false;
+            Result = false;
+            _resultCancelation = new CancellationTokenSource();
         }
     }
 }
