@@ -4,8 +4,6 @@ using Ishtar.Modals.Abstractions.Results;
 using Ishtar.Modals.Base;
 using Microsoft.AspNetCore.Components;
 using System;
-using System.Buffers.Text;
-using System.Collections.Generic;
 using System.Threading;
 using System.Threading.Tasks;
 using BlazorModals.Models;
@@ -66,7 +64,7 @@ namespace ErrorHandler.Blazor.Modals
         {
 
             bool isShownUpdated = parameters.TryGetValue<bool>(nameof(IsShown), out var isShownValue) &&
-             !EqualityComparer<bool>.Default.Equals(isShownValue, IsShown);
+             isShownValue != IsShown;
 
             await base.SetParametersAsync(parameters);
             if (isShownUpdated)
@@ -85,14 +83,17 @@ namespace ErrorHandler.Blazor.Modals
             {
                 try
                 {
-                    _ = cancellationToken.HasValue ? Task.Run(async () =>
+                    if (cancellationToken.HasValue)
                     {
-                        while (!cancellationToken.Value.IsCancellationRequested && !ResultAvailable)
+                        _ = Task.Run(async () =>
                         {
-                            await Task.Delay(TimeSpan.FromMinutes(15), cancellationToken.Value);
-                        }
-                        throw new TaskCanceledException();
-                    }) : null;
+                            while (!cancellationToken.Value.IsCancellationRequested && !ResultAvailable)
+                            {
+                                await Task.Delay(TimeSpan.FromMinutes(15), cancellationToken.Value);
+                            }
+                            throw new TaskCanceledException();
+                        });
+                    }
 
                     using var linked = CancellationTokenSource.CreateLinkedTokenSource(_resultCancelation.Token, cancellationToken ?? CancellationToken.None);
                     await Task.Delay(TimeSpan.FromMinutes(15), linked.Token);
