@@ -32,7 +32,7 @@ public class CustomErrorModal : AbstractResultBaseModal<bool, CustomErrorModalDa
 
     public override async Task SetParametersAsync(ParameterView parameters)
     {
-        var isShownUpdated = parameters.TryGetValue<bool>("IsShown", out var value)
+        var isShownUpdated = parameters.TryGetValue<bool>(nameof(IsShown), out var value)
                             && value != IsShown;
         await base.SetParametersAsync(parameters);
         if (isShownUpdated)
@@ -44,25 +44,25 @@ public class CustomErrorModal : AbstractResultBaseModal<bool, CustomErrorModalDa
     [Parameter]
     public override string Class { get; set; } = ModalClasses.MediumModal;
 
-    protected override void BuildRenderTree(RenderTreeBuilder __builder)
+    protected override void BuildRenderTree(RenderTreeBuilder builder)
     {
         if (Context is null) { return; }
-        __builder.OpenComponent<BaseModalLayout>(0);
-        __builder.AddComponentParameter(1, "Title", Context.Title);
-        __builder.AddComponentParameter(2, "Class", Class);
-        __builder.AddComponentParameter(3, "HeaderClass", HeaderClass);
-        __builder.AddComponentParameter(4, "BodyClass", BodyClass);
-        __builder.AddComponentParameter(5, "FooterClass", FooterClass);
-        __builder.AddComponentParameter(6, "OnClickAnnuler", new Action(() => { _onclickOk(); }));
-        __builder.AddComponentParameter(7, "ReadOnly", true);
-        __builder.AddComponentParameter(8, "FermerBtnText", "Fermer");
-        __builder.AddAttribute(9, "ChildContent", new RenderFragment(childBuilder =>
+        builder.OpenComponent<BaseModalLayout>(0);
+        builder.AddComponentParameter(1, "Title", Context.Title);
+        builder.AddComponentParameter(2, "Class", Class);
+        builder.AddComponentParameter(3, "HeaderClass", HeaderClass);
+        builder.AddComponentParameter(4, "BodyClass", BodyClass);
+        builder.AddComponentParameter(5, "FooterClass", FooterClass);
+        builder.AddComponentParameter(6, "OnClickAnnuler", new Action(_onclickOk));
+        builder.AddComponentParameter(7, "ReadOnly", true);
+        builder.AddComponentParameter(8, "FermerBtnText", "Fermer");
+        builder.AddAttribute(9, "ChildContent", new RenderFragment(childBuilder =>
         {
             childBuilder.OpenComponent<CustomErrorComposant>(10);
             childBuilder.AddComponentParameter(11, "CustomErrorData", Context.CustomErrorData);
             childBuilder.CloseComponent();
         }));
-        __builder.CloseComponent();
+        builder.CloseComponent();
     }
 
     #region IResultModal
